@@ -248,10 +248,7 @@ public partial class RMScript
     CreateTrigger("UtilsCH_DisableAllCivTech_" + m_CurrentCHTriggerIndex++, true, true);
     int civ = RandomMap.GetPlayerCiv(playerId);
     foreach (int[,] techs in new[] { m_TechData_Age, m_TechData_INF, m_TechData_ARC, m_TechData_CAV, m_TechData_SIE, m_TechData_SPC, m_TechData_ARM, m_TechData_WAL, m_TechData_TOW })
-    {
-      for (int i = 0; i < techs.GetLength(1); i++)
-        TriggerEffect_SetTechStatus(playerId, techs[civ, i], 0);
-    }
+      SetFirstTechsStatus(playerId, techs, civ, techs.GetLength(1), 0);
   }
 
   /// <summary>
@@ -268,17 +265,20 @@ public partial class RMScript
       TriggerEffect_SetTechStatus(playerId, UtilsCH_GetAgeTechID(playerId, age), m_TechStatusActive);
 
     int civ = RandomMap.GetPlayerCiv(playerId);
-    UpgradeLine(playerId, m_TechData_INF, civ, set.INF_TechLevel);
-    UpgradeLine(playerId, m_TechData_ARC, civ, set.ARC_TechLevel);
-    UpgradeLine(playerId, m_TechData_CAV, civ, set.CAV_TechLevel);
-    UpgradeLine(playerId, m_TechData_SIE, civ, set.SIE_TechLevel);
-    UpgradeLine(playerId, m_TechData_SPC, civ, set.SPC_TechLevel);
-    UpgradeLine(playerId, m_TechData_ARM, civ, set.ARM_TechLevel);
+    SetFirstTechsStatus(playerId, m_TechData_INF, civ, set.INF_TechLevel, m_TechStatusActive);
+    SetFirstTechsStatus(playerId, m_TechData_ARC, civ, set.ARC_TechLevel, m_TechStatusActive);
+    SetFirstTechsStatus(playerId, m_TechData_CAV, civ, set.CAV_TechLevel, m_TechStatusActive);
+    SetFirstTechsStatus(playerId, m_TechData_SIE, civ, set.SIE_TechLevel, m_TechStatusActive);
+    SetFirstTechsStatus(playerId, m_TechData_SPC, civ, set.SPC_TechLevel, m_TechStatusActive);
+    SetFirstTechsStatus(playerId, m_TechData_ARM, civ, set.ARM_TechLevel, m_TechStatusActive);
   }
 
-  private void UpgradeLine(int playerId, int[,] techs, int civ, int level)
+  /// <summary>
+  /// Sets the first count techs of the civ's row to the status.
+  /// </summary>
+  private void SetFirstTechsStatus(int playerId, int[,] techs, int civ, int count, int status)
   {
-    for (int i = 0; i < level && i < techs.GetLength(1); i++)
-      TriggerEffect_SetTechStatus(playerId, techs[civ, i], m_TechStatusActive);
+    for (int i = 0; i < count && i < techs.GetLength(1); i++)
+      TriggerEffect_SetTechStatus(playerId, techs[civ, i], status);
   }
 }

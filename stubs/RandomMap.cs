@@ -47,15 +47,15 @@ public abstract class RandomMap
   public static int cNumberPlayers;
   public static string StatusText;
   public static bool SkipBeautify;
-  public static List<PlacedObject> Objects = new List<PlacedObject>();
-  public static List<Army> Armies = new List<Army>();
-  public static List<Trigger> Triggers = new List<Trigger>();
+  public static List<PlacedObject> Objects;
+  public static List<Army> Armies;
+  public static List<Trigger> Triggers;
 
   private static readonly Random s_random = new Random();
-  private static Dictionary<int, Player> s_players = new Dictionary<int, Player>();
-  private static Dictionary<string, (float X, float Z)> s_areas = new Dictionary<string, (float, float)>();
-  private static List<External> s_externals = new List<External>();
-  private static Dictionary<string, string> s_replacements = new Dictionary<string, string>();
+  private static Dictionary<int, Player> s_players;
+  private static Dictionary<string, (float X, float Z)> s_areas;
+  private static List<External> s_externals;
+  private static Dictionary<string, string> s_replacements;
   private static Trigger s_current;
 
   protected RandomMap()
