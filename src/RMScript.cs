@@ -285,11 +285,11 @@ public partial class RMScript : RandomMap
     _army4 = RandomMap.CreateArmy(2, "Army4");
     _army5 = RandomMap.CreateArmy(2, "Army5");
 
-    Sprawns();
+    Spawns();
 
     BuildingTriggers();
   }
-  void Sprawns()
+  void Spawns()
   {
     CreateTrigger("DeployArmies", true, true);
 
@@ -338,19 +338,19 @@ public partial class RMScript : RandomMap
 
   void ProcessFirstPatrol()
   {
-    List<UnitDataSet> patrolSites = new List<UnitDataSet>
+    List<UnitDataSet> patrolUnits = new List<UnitDataSet>
     {
         new UnitDataSet(GetRandomUnit(7, EnumGameOfUnit.Early), RandomMap.RandInt(2, 5)),
         new UnitDataSet(GetRandomUnit(7, EnumGameOfUnit.Early), RandomMap.RandInt(2, 5)),
         new UnitDataSet(GetRandomUnit(7, EnumGameOfUnit.Mid), RandomMap.RandInt(1, 4)),
     };
 
-    FinishPatrol(patrolSites, 1);
+    FinishPatrol(patrolUnits, 1);
   }
 
   void ProcessSecondPatrol()
   {
-    List<UnitDataSet> patrolSites = new List<UnitDataSet>
+    List<UnitDataSet> patrolUnits = new List<UnitDataSet>
     {
         new UnitDataSet(GetRandomUnit(7, EnumGameOfUnit.Early), RandomMap.RandInt(3, 7)),
         new UnitDataSet(GetRandomUnit(7, EnumGameOfUnit.Early), RandomMap.RandInt(3, 7)),
@@ -360,12 +360,12 @@ public partial class RMScript : RandomMap
         new UnitDataSet(GetRandomUnit(7, EnumGameOfUnit.Late), RandomMap.RandInt(1, 2)),
     };
 
-    FinishPatrol(patrolSites, 2);
+    FinishPatrol(patrolUnits, 2);
   }
 
   void ProcessThirdPatrol()
   {
-    List<UnitDataSet> patrolSites = new List<UnitDataSet>
+    List<UnitDataSet> patrolUnits = new List<UnitDataSet>
     {
         new UnitDataSet(GetRandomUnit(7, EnumGameOfUnit.Early), RandomMap.RandInt(3, 6)),
         new UnitDataSet(GetRandomUnit(7, EnumGameOfUnit.Early), RandomMap.RandInt(3, 6)),
@@ -377,7 +377,7 @@ public partial class RMScript : RandomMap
         new UnitDataSet(GetRandomUnit(7, EnumGameOfUnit.Late), RandomMap.RandInt(1, 2)),
     };
 
-    FinishPatrol(patrolSites, 3);
+    FinishPatrol(patrolUnits, 3);
   }
 
   void ProcessFourthPatrol()
@@ -386,7 +386,7 @@ public partial class RMScript : RandomMap
     if (RandomMap.RandInt(1, 2) != 2)
       return;
 
-    List<UnitDataSet> patrolSites = new List<UnitDataSet>
+    List<UnitDataSet> patrolUnits = new List<UnitDataSet>
     {
         new UnitDataSet(GetRandomUnit(7, EnumGameOfUnit.Early), RandomMap.RandInt(7, 9)),
         new UnitDataSet(GetRandomUnit(7, EnumGameOfUnit.Mid), RandomMap.RandInt(4, 6)),
@@ -394,7 +394,7 @@ public partial class RMScript : RandomMap
         new UnitDataSet(GetRandomUnit(7, EnumGameOfUnit.Late), RandomMap.RandInt(1, 2)),
     };
 
-    FinishPatrol(patrolSites, 4);
+    FinishPatrol(patrolUnits, 4);
   }
 
   void FinishPatrol(List<UnitDataSet> thisList, int upTo)
