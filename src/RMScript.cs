@@ -63,15 +63,11 @@ public partial class RMScript : RandomMap
             eliteTimeStandardAge3 = 10 * 60;
             eliteTimeStandardAge4 = 15 * 60;
           }
-          TechLevelSet t1 = new TechLevelSet(1);
-          TechLevelSet t2 = new TechLevelSet(2);
-          TechLevelSet t3 = new TechLevelSet(3);
-          TechLevelSet t4 = new TechLevelSet(4);
 
-          UtilsCH_UpgradeTech(i, t1, eliteTimeStandardAge1, true);
-          UtilsCH_UpgradeTech(i, t2, eliteTimeStandardAge2, true);
-          UtilsCH_UpgradeTech(i, t3, eliteTimeStandardAge3, true);
-          UtilsCH_UpgradeTech(i, t4, eliteTimeStandardAge4, true);
+          UtilsCH_UpgradeTech(i, new TechLevelSet(1), eliteTimeStandardAge1, true);
+          UtilsCH_UpgradeTech(i, new TechLevelSet(2), eliteTimeStandardAge2, true);
+          UtilsCH_UpgradeTech(i, new TechLevelSet(3), eliteTimeStandardAge3, true);
+          UtilsCH_UpgradeTech(i, new TechLevelSet(4), eliteTimeStandardAge4, true);
         }
       }
     }
@@ -111,10 +107,7 @@ public partial class RMScript : RandomMap
   private void ForcePlayerAgeUp(int playerId, int age, bool upgradeTech)
   {
     if (upgradeTech)
-    {
-      TechLevelSet t = new TechLevelSet(age);
-      UtilsCH_UpgradeTech(playerId, t);
-    }
+      UtilsCH_UpgradeTech(playerId, new TechLevelSet(age));
 
     // With age 0 or below, the tech upgrade above may still run, but no age-up trigger is created.
     if (age < 1)
@@ -127,7 +120,7 @@ public partial class RMScript : RandomMap
     {
       // Civ 2 never gets age techs set here, and civ 5 is skipped only when the target age is 2.
       // The break ends the whole loop, not just one step.
-      if ((UtilsCH_IsCivMatching(playerId, 2) || (age == 2 && UtilsCH_IsCivMatching(playerId, 5))))
+      if (UtilsCH_IsCivMatching(playerId, 2) || (age == 2 && UtilsCH_IsCivMatching(playerId, 5)))
         break;
 
       // Ages run from 2 up to the requested age, so age 4 sets the age techs for 2, 3 and 4 in
@@ -252,15 +245,13 @@ public partial class RMScript : RandomMap
     UtilsCT_ModifyUnitTrainTime(MainPlayerID, UtilsCH_GetSpecialMilitaryUnits(1), -12.0F);
 
     // Reduce elephant unit train time.
-    List<string> classes = new List<string>() { "Eg_Arc_ElephantArcher", "Eg_Cav_WarElephant" };
-    UtilsCT_ModifyUnitTrainTime(MainPlayerID, classes, -8.0F);
+    UtilsCT_ModifyUnitTrainTime(MainPlayerID, new List<string>() { "Eg_Arc_ElephantArcher", "Eg_Cav_WarElephant" }, -8.0F);
 
     // Siege Tower Train Time.
-    string SiegeWorkshopUnitBuilder = UtilsCH_GetCivUnitBuiltBy_SIE01(1, 3, 3);
     CreateTrigger("speedsiege", true, true, false, 4, false, false);
     // Siege workshop train points are set outright to 4, instead of being reduced by an offset
     // like the unit groups above.
-    TriggerEffect_ModifyProtounit(1, SiegeWorkshopUnitBuilder, ModifyProtoUnitFields.TrainPoints, 4.0f, "Assign");
+    TriggerEffect_ModifyProtounit(1, UtilsCH_GetCivUnitBuiltBy_SIE01(1, 3, 3), ModifyProtoUnitFields.TrainPoints, 4.0f, "Assign");
 
     // The player 2 tech status effects below belong to the "Prep" trigger.
     CreateTrigger("Prep", true, true);
