@@ -34,7 +34,7 @@ public partial class RMScript : RandomMap
         }
         else if (bIsElite || bIsLegendary)
         {
-          // The status 2 effects that follow are added to this trigger, so it must be created
+          // The tech status effects that follow are added to this trigger, so it must be created
           // first.
           CreateTrigger("p" + i + "setWallsAndTowersToAge4", true, true);
 
@@ -42,8 +42,8 @@ public partial class RMScript : RandomMap
           {
             int wall = UtilsCH_GetMiscTechByTypeAndAge(i, MiscTechType.TechWAL, age);
             int tower = UtilsCH_GetMiscTechByTypeAndAge(i, MiscTechType.TechTOW, age);
-            TriggerEffect_SetTechStatus(i, wall, 2);
-            TriggerEffect_SetTechStatus(i, tower, 2);
+            TriggerEffect_SetTechStatus(i, wall, m_TechStatusActive);
+            TriggerEffect_SetTechStatus(i, tower, m_TechStatusActive);
           }
         }
 
@@ -74,30 +74,30 @@ public partial class RMScript : RandomMap
   }
 
   /// <summary>
-  /// Sets this player's wall and tower techs to status 2, with a different set for civ 5 than for
+  /// Sets this player's wall and tower techs to active, with a different set for civ 5 than for
   /// other civs. Tech 302 is set in both branches.
   /// </summary>
   private void SetWallsAndTowersToAgeS(int playerId)
   {
     CreateTrigger("p" + playerId + "setWallsAndTowersToAgeS", true, true);
 
-    TriggerEffect_SetTechStatus(playerId, 53, 2);
-    TriggerEffect_SetTechStatus(playerId, 54, 2);
-    TriggerEffect_SetTechStatus(playerId, 268, 2);
+    TriggerEffect_SetTechStatus(playerId, 53, m_TechStatusActive);
+    TriggerEffect_SetTechStatus(playerId, 54, m_TechStatusActive);
+    TriggerEffect_SetTechStatus(playerId, 268, m_TechStatusActive);
 
     if (UtilsCH_IsCivMatching(playerId, 5))
     {
-      TriggerEffect_SetTechStatus(playerId, 1502, 2);
-      TriggerEffect_SetTechStatus(playerId, 1503, 2);
-      TriggerEffect_SetTechStatus(playerId, 1504, 2);
-      TriggerEffect_SetTechStatus(playerId, 302, 2);
+      TriggerEffect_SetTechStatus(playerId, 1502, m_TechStatusActive);
+      TriggerEffect_SetTechStatus(playerId, 1503, m_TechStatusActive);
+      TriggerEffect_SetTechStatus(playerId, 1504, m_TechStatusActive);
+      TriggerEffect_SetTechStatus(playerId, 302, m_TechStatusActive);
     }
     else
     {
-      TriggerEffect_SetTechStatus(playerId, 57, 2);
-      TriggerEffect_SetTechStatus(playerId, 58, 2);
-      TriggerEffect_SetTechStatus(playerId, 59, 2);
-      TriggerEffect_SetTechStatus(playerId, 302, 2);
+      TriggerEffect_SetTechStatus(playerId, 57, m_TechStatusActive);
+      TriggerEffect_SetTechStatus(playerId, 58, m_TechStatusActive);
+      TriggerEffect_SetTechStatus(playerId, 59, m_TechStatusActive);
+      TriggerEffect_SetTechStatus(playerId, 302, m_TechStatusActive);
     }
   }
 
@@ -125,7 +125,7 @@ public partial class RMScript : RandomMap
 
       // Ages run from 2 up to the requested age, so age 4 sets the age techs for 2, 3 and 4 in
       // order.
-      TriggerEffect_SetTechStatus(playerId, UtilsCH_GetAgeTechID(playerId, i), 2);
+      TriggerEffect_SetTechStatus(playerId, UtilsCH_GetAgeTechID(playerId, i), m_TechStatusActive);
     }
   }
 
@@ -256,14 +256,14 @@ public partial class RMScript : RandomMap
     // The player 2 tech status effects below belong to the "Prep" trigger.
     CreateTrigger("Prep", true, true);
 
-    TriggerEffect_SetTechStatus(2, 1304, 2);
-    TriggerEffect_SetTechStatus(2, 1305, 2);
-    TriggerEffect_SetTechStatus(2, 1306, 2);
-    TriggerEffect_SetTechStatus(2, 1307, 2);
-    TriggerEffect_SetTechStatus(2, 871, 2);
-    TriggerEffect_SetTechStatus(2, 1294, 2);
-    TriggerEffect_SetTechStatus(2, 1296, 2);
-    TriggerEffect_SetTechStatus(2, 1299, 2);
+    TriggerEffect_SetTechStatus(2, 1304, m_TechStatusActive);
+    TriggerEffect_SetTechStatus(2, 1305, m_TechStatusActive);
+    TriggerEffect_SetTechStatus(2, 1306, m_TechStatusActive);
+    TriggerEffect_SetTechStatus(2, 1307, m_TechStatusActive);
+    TriggerEffect_SetTechStatus(2, 871, m_TechStatusActive);
+    TriggerEffect_SetTechStatus(2, 1294, m_TechStatusActive);
+    TriggerEffect_SetTechStatus(2, 1296, m_TechStatusActive);
+    TriggerEffect_SetTechStatus(2, 1299, m_TechStatusActive);
 
     // boost guard towers range
     TriggerEffect_ModifyProtounit(2, "Pe_Bldg_GuardTower", ModifyProtoUnitFields.Range, 25.0f, "Assign");
@@ -497,11 +497,11 @@ public partial class RMScript : RandomMap
 
     // The rolls 1, 2 and 3 grant one, two or three bonus techs; tech 316 is always granted.
     int extraTech = RandomMap.RandInt(1, 3);
-    TriggerEffect_SetTechStatus(1, 316, 2);
+    TriggerEffect_SetTechStatus(1, 316, m_TechStatusActive);
     if (extraTech >= 2)
-      TriggerEffect_SetTechStatus(1, 436, 2);
+      TriggerEffect_SetTechStatus(1, 436, m_TechStatusActive);
     if (extraTech == 3)
-      TriggerEffect_SetTechStatus(1, 779, 2);
+      TriggerEffect_SetTechStatus(1, 779, m_TechStatusActive);
 
 
 
